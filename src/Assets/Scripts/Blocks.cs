@@ -31,7 +31,7 @@ public class Blocks : MonoBehaviour
         transform.position += speed * Time.deltaTime * Vector3.left;
         if (Input.GetKeyDown(KeyCode.LeftShift))
         {
-            GameManager.Instance.SpeedUp(speed);
+            GameManager.Instance.SpeedUp(this);
         }
         if (transform.position.x < leftEdge)
         {

@@ -221,15 +221,15 @@ public class GameManager : MonoBehaviour
         helpPanel.SetActive(false);
     }
 
-    public void SpeedUp(float speed)
+    public void SpeedUp(Blocks block)
     {
-        StartCoroutine(SpeedUpCoroutine(speed));
+        StartCoroutine(SpeedUpCoroutine(block));
     }
 
-    private IEnumerator SpeedUpCoroutine(float speed)
+    private IEnumerator SpeedUpCoroutine(Blocks block)
     {
-        float primarySpeed = speed;
-        speed = 2f * primarySpeed;
+        float primarySpeed = block.speed;
+        block.speed = 2f * primarySpeed;
         dashTimer = dashDuration;
 
         while (dashTimer > 0)
@@ -237,18 +237,18 @@ public class GameManager : MonoBehaviour
             dashTimer -= Time.deltaTime;
             yield return null;
         }
-        speed = primarySpeed;
+        block.speed = primarySpeed;
     }
 
-    public void SpeedDown(float speed)
+    public void SpeedDown(Blocks block)
     {
-        StartCoroutine(SpeedDownCoroutine(speed));
+        StartCoroutine(SpeedDownCoroutine(block));
     }
 
-    private IEnumerator SpeedDownCoroutine(float speed)
+    private IEnumerator SpeedDownCoroutine(Blocks block)
     {
-        float primarySpeed = speed;
-        speed = 0.5f * primarySpeed;
+        float primarySpeed = block.speed;
+        block.speed = 0.5f * primarySpeed;
         dashTimer = dashDuration;
 
         while (dashTimer > 0)
@@ -256,6 +256,6 @@ public class GameManager : MonoBehaviour
             dashTimer -= Time.deltaTime;
             yield return null;
         }
-        speed = primarySpeed;
+        block.speed = primarySpeed;
     }
 }

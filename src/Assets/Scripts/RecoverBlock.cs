@@ -13,7 +13,7 @@ public class RecoverBlock : MonoBehaviour
         {
             Debug.Log("speed down");
             GameManager.Instance.UpdateScore(1);
-            GameManager.Instance.SpeedDown(block.speed);
+            GameManager.Instance.SpeedDown(block);
         }
     }
 }

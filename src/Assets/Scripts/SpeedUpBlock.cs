@@ -12,7 +12,7 @@ public class SpeedUpBlock : MonoBehaviour
         {
             Debug.Log("speed up");
             GameManager.Instance.UpdateScore(1);
-            GameManager.Instance.SpeedUp(block.speed);
+            GameManager.Instance.SpeedUp(block);
         }
     }
 }
