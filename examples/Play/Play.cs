@@ -156,7 +156,7 @@ public static class Play
         var bird = gm.birdStateControl;
         var flyer = Object.FindObjectOfType<Player_Controller>();
         System.Console.WriteLine($"shown: {string.Join(" ", parts.Where(p => p.activeInHierarchy).Select(p => p.name))}\n" +
-            $"  score text \"{gm.scoreText.text}\" | player {player.transform.position} trigger {player.animator.lastTrigger ?? "-"} clip {(sound == null ? "-" : sound.name)}\n" +
+            $"  score text \"{gm.scoreText.text}\" | player {player.transform.position} sprite {player.GetComponent<SpriteRenderer>().sprite.name} trigger {player.animator.lastTrigger ?? "-"} clip {(sound == null ? "-" : sound.name)}\n" +
             $"  blocks {blocks.Length}: {string.Join(" ", blocks.Select(b => $"{b.transform.position} speed {b.speed}"))}\n" +
             $"  bird {bird.currentState} {bird.transform.position} | flyer HP {flyer.currentHp} {flyer.transform.position}");
     }

@@ -79,4 +79,15 @@ public class GameTests
         Assert.Equal(2.5f, Meet(Prefab(7), bird).speed);
         Assert.Equal(2, gm.GetScore());
     }
+
+    [Fact]
+    public void Player_cycles_through_its_sprites()
+    {
+        Click(gm.BtStart);
+        var sprite = gm.player.GetComponent<SpriteRenderer>();
+        Frames(10);
+        Assert.Same(player.sprites[1], sprite.sprite);
+        Frames(8);
+        Assert.Same(player.sprites[2], sprite.sprite);
+    }
 }

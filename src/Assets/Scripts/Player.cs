@@ -43,6 +43,7 @@ public class Player : MonoBehaviour
         foreach(var clip in audioClips){
             clip.LoadAudioData();
         }
+        InvokeRepeating(nameof(AnimateSprite), 0.15f, 0.15f);
     }
 
     private void OnEnable()
