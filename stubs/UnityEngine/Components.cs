@@ -29,7 +29,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
     }
 
     public class BoxCollider2D : Collider2D
@@ -38,7 +37,7 @@ namespace UnityEngine
 
         internal bool Overlaps(BoxCollider2D other)
         {
-            Vector3 a = transform.position + (Vector3)offset, b = other.transform.position + (Vector3)other.offset;
+            Vector3 a = transform.position, b = other.transform.position;
             return System.Math.Abs(a.x - b.x) * 2 < size.x + other.size.x && System.Math.Abs(a.y - b.y) * 2 < size.y + other.size.y;
         }
     }
