@@ -81,7 +81,8 @@ public class GameTests
     public void Dash_moves_the_player_right_and_runs_blocks_at_twice_their_speed_for_the_dash()
     {
         Click(gm.BtStart);
-        var block = Object.Instantiate(Prefab(1), new Vector3(5, 10), Quaternion.identity);
+        var blocks = new[] { 5, 9 }.Select(x => Object.Instantiate(Prefab(1), new Vector3(x, 10), Quaternion.identity)).ToList();
+        var block = blocks[0];
         Frames(1);
         Press(KeyCode.LeftShift);
         Assert.Equal("Dash", player.animator.lastTrigger);
@@ -89,8 +90,11 @@ public class GameTests
         float x = block.transform.position.x;
         Frames(1);
         Assert.Equal(x - 2 * 5 * 0.02f, block.transform.position.x, 3);
+        Frames(20); // each block times its own dash
+        Assert.All(blocks, b => Assert.Equal(10, b.speed));
+        Press(KeyCode.LeftShift); // a dash during the dash
         Frames(30);
-        Assert.Equal(5, block.speed);
+        Assert.All(blocks, b => Assert.Equal(5, b.speed));
         Assert.True(player.transform.position.x > 0);
         Assert.Equal(0, gm.player.GetComponent<Rigidbody2D>().velocity.x);
     }

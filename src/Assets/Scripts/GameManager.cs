@@ -230,14 +230,14 @@ public class GameManager : MonoBehaviour
     {
         float primarySpeed = block.speed;
         block.speed = 2f * primarySpeed;
-        dashTimer = dashDuration;
+        float timer = dashDuration;
 
-        while (dashTimer > 0)
+        while (timer > 0)
         {
-            dashTimer -= Time.deltaTime;
+            timer -= Time.deltaTime;
             yield return null;
         }
-        block.speed = primarySpeed;
+        block.speed /= 2f;
     }
 
     public void SpeedDown(Blocks block)
@@ -249,13 +249,13 @@ public class GameManager : MonoBehaviour
     {
         float primarySpeed = block.speed;
         block.speed = 0.5f * primarySpeed;
-        dashTimer = dashDuration;
+        float timer = dashDuration;
 
-        while (dashTimer > 0)
+        while (timer > 0)
         {
-            dashTimer -= Time.deltaTime;
+            timer -= Time.deltaTime;
             yield return null;
         }
-        block.speed = primarySpeed;
+        block.speed /= 0.5f;
     }
 }
