@@ -5,8 +5,8 @@ public class Player : MonoBehaviour
 {
     public Sprite[] sprites;
     public float strength = 5f;
-    private float topEdge;
     private float bottomEdge;
+    private float topEdge;
     private float reverseTimer = 2f;
 
     private SpriteRenderer spriteRenderer;
@@ -34,8 +34,8 @@ public class Player : MonoBehaviour
 
     private void Start()
     {
-        topEdge = Camera.main.ScreenToWorldPoint(Vector3.zero).y+0.5f;
-        bottomEdge = Camera.main.ScreenToWorldPoint(new Vector3(0,Screen.height,0)).y-0.5f;
+        bottomEdge = Camera.main.ScreenToWorldPoint(Vector3.zero).y+0.5f;
+        topEdge = Camera.main.ScreenToWorldPoint(new Vector3(0,Screen.height,0)).y-0.5f;
         MaxHp=3;
         currentHp=MaxHp;
         audioSource = GetComponent<AudioSource>();
@@ -54,8 +54,8 @@ public class Player : MonoBehaviour
         transform.position=position;
         direction=Vector3.zero;
 
-        topEdge = Camera.main.ScreenToWorldPoint(Vector3.zero).y+0.5f;
-        bottomEdge = Camera.main.ScreenToWorldPoint(new Vector3(0,Screen.height,0)).y - 0.5f;
+        bottomEdge = Camera.main.ScreenToWorldPoint(Vector3.zero).y+0.5f;
+        topEdge = Camera.main.ScreenToWorldPoint(new Vector3(0,Screen.height,0)).y - 0.5f;
         MaxHp=3;
         currentHp=MaxHp;
         audioSource = GetComponent<AudioSource>();
@@ -132,13 +132,13 @@ public class Player : MonoBehaviour
 
     private void ClampPosition()
     {
-        if (transform.position.y < topEdge)
-        {
-            transform.position = new Vector3(transform.position.x, topEdge, transform.position.z);
-        }
-        if (transform.position.y > bottomEdge)
+        if (transform.position.y < bottomEdge)
         {
             transform.position = new Vector3(transform.position.x, bottomEdge, transform.position.z);
+        }
+        if (transform.position.y > topEdge)
+        {
+            transform.position = new Vector3(transform.position.x, topEdge, transform.position.z);
         }
     }
 
