@@ -3,7 +3,7 @@ using static BirdStateControl;
 
 public class BirdBehavior : MonoBehaviour
 {
-    private BirdPhysics birdItem;
+    private BirdPhysics birdPhysics;
     public float verticalSpeed = 10f;
     public float jumpForce = 500f;
     public float downForce = -500f;
@@ -17,14 +17,14 @@ public class BirdBehavior : MonoBehaviour
     private BirdStateControl birdStateControl;
     void Start()
     {
-        birdItem = GetComponent<BirdPhysics>();
+        birdPhysics = GetComponent<BirdPhysics>();
         currentHp = MaxHp;
         birdStateControl = GetComponent<BirdStateControl>();
     }
 
     public void Idle()
     {
-        birdItem.velocity = Vector3.zero;
+        birdPhysics.velocity = Vector3.zero;
         if (Input.GetKeyDown(KeyCode.Space))
         {
             birdStateControl.currentState = BirdState.Flying;
@@ -52,14 +52,14 @@ public class BirdBehavior : MonoBehaviour
 
     public void Jump()
     {
-        birdItem.rb.velocity = new Vector2(birdItem.rb.velocity.x, 0f); // Set the vertical velocity to 0
-        birdItem.rb.AddForce(Vector2.up * jumpForce * verticalSpeed);
+        birdPhysics.rb.velocity = new Vector2(birdPhysics.rb.velocity.x, 0f); // Set the vertical velocity to 0
+        birdPhysics.rb.AddForce(Vector2.up * jumpForce * verticalSpeed);
     }
 
     public void Down()
     {
-        birdItem.rb.velocity = new Vector2(birdItem.rb.velocity.x, 0f); // Set the vertical velocity to 0
-        birdItem.rb.AddForce(Vector2.up * downForce*verticalSpeed);
+        birdPhysics.rb.velocity = new Vector2(birdPhysics.rb.velocity.x, 0f); // Set the vertical velocity to 0
+        birdPhysics.rb.AddForce(Vector2.up * downForce*verticalSpeed);
     }
 
     public void Dash()
@@ -78,7 +78,7 @@ public class BirdBehavior : MonoBehaviour
 
     public void Collide()
     {
-        birdItem.velocity.x=0;
+        birdPhysics.velocity.x=0;
         Debug.Log("COLLIDE!");
         if (Input.GetKeyDown(KeyCode.UpArrow))
         {
@@ -101,13 +101,13 @@ public class BirdBehavior : MonoBehaviour
     }
     public void Die()
     {
-        birdItem.velocity = Vector3.zero;
+        birdPhysics.velocity = Vector3.zero;
     }
 
     public void OnCollisionEnter2D(Collision2D collision)
     {
         isColliding = true;
-        originYVelocity = birdItem.velocity.y;
+        originYVelocity = birdPhysics.velocity.y;
         birdStateControl.currentState = BirdState.Colliding;
     }
 
@@ -117,7 +117,7 @@ public class BirdBehavior : MonoBehaviour
         if(birdStateControl.currentState==BirdState.Colliding)
         {
             birdStateControl.currentState = BirdState.Flying;
-            birdItem.velocity = new Vector2(birdItem.velocity.x, originYVelocity);
+            birdPhysics.velocity = new Vector2(birdPhysics.velocity.x, originYVelocity);
         }
     }
 }
