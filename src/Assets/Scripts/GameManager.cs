@@ -228,8 +228,7 @@ public class GameManager : MonoBehaviour
 
     private IEnumerator SpeedUpCoroutine(Blocks block)
     {
-        float primarySpeed = block.speed;
-        block.speed = 2f * primarySpeed;
+        block.speed *= 2f;
         float timer = dashDuration;
 
         while (timer > 0)
@@ -247,8 +246,7 @@ public class GameManager : MonoBehaviour
 
     private IEnumerator SpeedDownCoroutine(Blocks block)
     {
-        float primarySpeed = block.speed;
-        block.speed = 0.5f * primarySpeed;
+        block.speed *= 0.5f;
         float timer = dashDuration;
 
         while (timer > 0)
